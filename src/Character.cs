@@ -107,13 +107,9 @@ public class Character : MonoBehaviour
                 if(def > 0)
                     hp -= (int)((amt / def));
                 else
-                {
-                    // Game over is triggered only on this no-defence path; hp can still reach zero
-                    // through the division path above.
                     hp -= amt;
-                    if(hp <= 0)
-                        destroyCharacter();
-                }
+                if(hp <= 0)
+                    destroyCharacter();
             }
             else //player health gain
             {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Purchasing;
 using System.Collections.Generic;
 
 public class CharacterSelect : MonoBehaviour
@@ -17,6 +18,7 @@ public class CharacterSelect : MonoBehaviour
     public Button ok;
     public Button exit;
     public int ID;
+    public int coinPack;//coins in one purchased pack
 
 
 
@@ -53,7 +55,18 @@ public class CharacterSelect : MonoBehaviour
 
     public void buyCoins()
     {
-
+        GameControl.controlRef.controlRefSound.Tap();
+        if (Store.Purchase("coinPack"))
+        {
+            GameControl.controlRef.coins += coinPack;
+            GameControl.controlRef.Save();
+        }
+        else
+        {
+            GameControl.controlRef.controlRefGUI.characterSelectPromptSwitch(true);//open prompt
+            promptText.text = "Purchase not made.";
+            ok.interactable = false;
+        }
     }
 
     public void notExpensive(int index)//opens prompt tab in customer view

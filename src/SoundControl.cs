@@ -191,9 +191,9 @@ public class SoundControl : MonoBehaviour
             else if (i == clickBool.Length-1)//end of list
             {
                 refreshClick();//reset the click list (turning all clicks off)
-                // Once the loop's i++ runs this becomes 1, so after a reset the first variant is
-                // skipped and the next one plays.
-                i = 0;
+                // Once the loop's i++ runs this becomes 0, so the next round starts at the first
+                // variant.
+                i = -1;
             }
         }
     }

@@ -168,7 +168,7 @@ public class Jobs : Play
         Assert.Equal((3, "3"), (game.topScore, play.score.text));
         Assert.All(play.blocks.Where(b => b.x == 0 && b.y > 2), b => Assert.Equal(3, b.ID));
         Assert.Contains("CHAADD\nCHAADD\nCHAADD\nHHAADD\n", screen);
-        Do("drag 0,3 0,4 0,5");
+        Assert.Contains("sound: coin, coin, coin\n", Do("drag 0,3 0,4 0,5"));
         Assert.Equal(3, game.coins);
 
         play.GenBoard();
@@ -191,7 +191,9 @@ public class Jobs : Play
     {
         Open("click EnterDungeon", "card 0", "click CloseTut");
         play.character.attk = 8;
-        Assert.Contains("[Frenzy]", Do("drag 2,0 2,1 2,2"));
+        string charged = Do("drag 2,0 2,1 2,2");
+        Assert.Contains("[Frenzy]", charged);
+        Assert.Contains("click3, attk\n", charged);
         Do("click Frenzy");
         Assert.All(play.blocks, b => Assert.True(b.ID == 1 || b.ID == 4));
         Assert.Equal(36, play.blocks.Count);
@@ -213,8 +215,8 @@ public class Jobs : Play
     public void ClickSoundsGoRoundInOrder()
     {
         Open("click EnterDungeon", "card 0", "click CloseTut");
-        Assert.Contains("sound: click1, click2, click3, click4, click5, click6, click7, click8, click9, click10, click11, click12, cure\n",
+        Assert.Contains("sound: click1, click2, click3, df\n", Do("drag 4,0 4,1 4,2"));
+        Assert.Contains("sound: click4, click5, click6, click7, click8, click9, click10, click11, click12, click13, click1, click2, ",
             Do("drag 0,0 0,1 0,2 0,3 0,4 0,5 1,5 1,4 1,3 1,2 1,1 1,0"));
-        Assert.Contains("sound: click13, click1\n", Do("drag 2,0 2,1"));
     }
 }

@@ -85,9 +85,9 @@ public class GameControl : MonoBehaviour
                 coins = data.coins;
                 topScore = data.topScore;
                 soundOn = data.soundOn;
-                // Characters comes from the saved array, so its length is whatever was saved and
-                // may not match the number of characters.
-                characters = data.characters;
+                // The saved flags are copied over the characters array, so a save written with
+                // fewer characters leaves the rest unowned.
+                System.Array.Copy(data.characters, characters, System.Math.Min(data.characters.Length, characters.Length));
             }
         }
         if(soundOn)//sets toggle to show current music setting

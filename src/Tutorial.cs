@@ -24,15 +24,13 @@ public class Tutorial : MonoBehaviour
         int i = 0;
         while(i < lines.Count)
         {
-            // CrossFadeAlpha expects an alpha between 0 and 1; a value of 255 only makes the fade
-            // reach full alpha sooner.
-            lines[i].GetComponent<Image>().CrossFadeAlpha(255, 1, false);
+            lines[i].GetComponent<Image>().CrossFadeAlpha(1, 1, false);
             yield return new WaitForSeconds(moveWait);
             if(i == lines.Count-1)
             {
                 foreach(Transform line in lines)
                 {
-                    line.GetComponent<Image>().CrossFadeAlpha(1, 1, false);
+                    line.GetComponent<Image>().CrossFadeAlpha(0, 1, false);
                 }
                 // Waits twice as long after the last line before the sequence starts again.
                 yield return new WaitForSeconds(moveWait + moveWait);

@@ -493,12 +493,11 @@ public class inGame : MonoBehaviour
                 {
                     for (int j = 0; j < cNBlocks; j++)
                     {
-                        // The type is rolled again: a first roll of 3 is rerolled once, then any
-                        // roll other than 4 is rerolled a second time. The last roll decides, so a
-                        // 3 can still come out.
+                        // A roll of 3 (coin) is rerolled once, then a roll of 4 (HP) is rerolled
+                        // once, so both come out less often but can still appear.
                         int bT = Random.Range(0, blockTypes);   //When generating new blocks there is a chance to get an HP block so it is 
                         if(bT == 3) bT = Random.Range(0, blockTypes);    //capped because HP blocks are generated through a certain game mechanic.
-                        if(bT != 4) bT = Random.Range(0, blockTypes);    //Similarly there shouldn't be any coins when generating new blocks either.
+                        if(bT == 4) bT = Random.Range(0, blockTypes);    //Similarly there shouldn't be any coins when generating new blocks either.
                         // topScoreUpdate and frenzy override the roll, and frenzy wins when both
                         // are set. Both flags are cleared after this spawn pass, so they affect
                         // one refill only.

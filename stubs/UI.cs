@@ -47,8 +47,11 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
 
-        /// <summary>Fading is drawing, which the stand-in does not do.</summary>
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
+        /// <summary>Fading is drawing, which the stand-in does not do: it keeps only the alpha the fade
+        /// ends at.</summary>
+        public float alpha = 1;
+
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { this.alpha = alpha; }
     }
 
     public class Image : Graphic

@@ -59,8 +59,8 @@ public class Jobs : Play
     public void SavedProgressIsLoadedAndWrittenBackOnQuit()
     {
         File.WriteAllText(Path.Combine(dir, "Info.txt"),
-            "{\"coins\":120,\"topScore\":7,\"soundOn\":false,\"characters\":[true,false,true,false,false,false,false,false]}");
-        Open();
+            "{\"coins\":120,\"topScore\":7,\"soundOn\":false,\"characters\":[true,false,true]}");
+        Assert.Contains("card 2: Wizard (owned)\ncard 3: ", Open("click EnterDungeon"));
         Assert.Equal((120, 7, false), (game.coins, game.topScore, game.soundOn));
         Assert.True(game.characters[2]);
         Assert.True(game.controlRefSettings.music.GetComponent<Toggle>().isOn);
@@ -138,6 +138,8 @@ public class Jobs : Play
         Assert.Contains(string.Concat(Enumerable.Repeat("HHAADD\n", 6)), screen);
         Assert.Equal(36, play.blocks.Count);
         Assert.True(play.pause);
+        Do("wait 0.5");
+        Assert.All(play.tutorial.GetComponent<Tutorial>().lines, line => Assert.Equal(0, line.GetComponent<Image>().alpha));
         Assert.Contains("panels: inGame\n", Do("click CloseTut"));
         Assert.False(play.pause);
     }
@@ -155,6 +157,13 @@ public class Jobs : Play
         Assert.All(play.blocks, b => Assert.Equal(b.ID, play.board[b.x, b.y]));
         Assert.Equal(36, play.blocks.Select(b => (b.x, b.y)).Distinct().Count());
         Assert.EndsWith("HAADD\nHHAADD\nHHAADD\nHHAADD\nsound: click1, click2, click3, cure\n", screen);
+        for (int refill = 0; refill < 10; refill++)
+        {
+            foreach (Block b in play.blocks)
+                play.board[b.x, b.y] = 500;
+            play.respawnBlocks();
+        }
+        Assert.InRange(play.blocks.Skip(36).Count(b => b.ID == 4), 0, 72);
     }
 
     [Fact]

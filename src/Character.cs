@@ -105,7 +105,7 @@ public class Character : MonoBehaviour
                 // Defence divides the damage, and the cast truncates it: amt 5 against def 2
                 // removes 2 hp, and def above amt removes none.
                 if(def > 0)
-                    hp -= (int)((amt / def));
+                    hp -= (int)(amt / def);
                 else
                     hp -= amt;
                 if(hp <= 0)

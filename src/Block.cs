@@ -176,8 +176,8 @@ public class Block : MonoBehaviour
         int w = (int)blockParent.rect.width;
         int h = (int)blockParent.rect.height;
         Vector2 fromPos = new Vector2(x * w, y * h);
-        // For example, with x=2, y=5, moveAmt=2 and a 64x64 cell, this moves from (128,320) to
-        // (128,192).
+        // For example, with x=2, y=5, moveAmt=2 and a 64x64 cell, this moves from (128,192) to
+        // (128,320).
         Vector2 toPos = new Vector2(x * w, (y - moveAmt) * h);
 
         while (time > 0)

@@ -73,8 +73,8 @@ public class Character : MonoBehaviour
         if (attk > maxAttk)
         {
             attk = maxAttk;
-            // Frenzy becomes usable only when attack overflows its maximum, and nothing shown here
-            // turns it off again.
+            // Frenzy becomes usable only when attack overflows its maximum; inGame.Frenzy turns it
+            // off again.
             frenzy.interactable = true;
         }
         if(hp < maxHp * .25f)

@@ -40,8 +40,6 @@ public class Tutorial : MonoBehaviour
             
             i++;
         }
-        // Starting a fresh coroutine rather than looping adds one more nested coroutine on each
-        // cycle.
         StartCoroutine(travel());
     }
 }

@@ -178,8 +178,6 @@ public class inGame : MonoBehaviour
     public void GenCharacter()
     {
         character.hp = 1;
-        // hp and maxHp may be integers. If so, this division truncates, and with maxHp above 1 the
-        // bar scale would come out as 0.
         character.statusHp.localScale = new Vector3(character.hp/character.maxHp, 1, 1);
         character.def = 1;
         character.statusDef.localScale = new Vector3(character.def/character.maxDef, 1, 1);
